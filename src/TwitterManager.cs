@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public delegate void TW_BACK_CALL(TWResult result);
+
 /// <summary>
 /// Wraps SPTwitter sign-in, posting and screenshots; results go to the callback passed in the
 /// latest call.

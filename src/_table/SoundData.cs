@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace _table
+{
+	public class SoundData
+	{
+		public static AudioClip GetAudio ( string name )
+		{
+			return Resources.Load<AudioClip>("Sound/"+name);
+		}
+	}
+}
