@@ -16,7 +16,7 @@ public static class Host
 	public static GameObject SoundManagerPrefab ()
 	{
 		GameObject go = new GameObject("SoundManager");
-		Resources.AddAsset("Assets/Prefabs/SoundManager.prefab", go);
+		Resources.AddAsset("Prefabs/SoundManager", go);
 		SoundManager sm = go.AddComponent<SoundManager>();
 		sm._listen = go.AddComponent<AudioListener>();
 		sm._audioBGM = go.AddComponent<AudioSource>();

@@ -21,7 +21,7 @@ public class SoundManager : MonoBehaviour
     static private SoundManager instance = null;
     /// <summary>
     /// Uses the instance already in the scene if there is one, otherwise creates one from the
-    /// prefab.
+    /// prefab at Resources/Prefabs/SoundManager.
     /// </summary>
     static public SoundManager ShareInstance
     {
@@ -34,7 +34,7 @@ public class SoundManager : MonoBehaviour
 
             if (instance == null)
             {
-                GameObject pobj = (GameObject)Resources.LoadAssetAtPath("Assets/Prefabs/SoundManager.prefab", typeof(GameObject));
+                GameObject pobj = (GameObject)Resources.Load("Prefabs/SoundManager", typeof(GameObject));
                 instance = ((GameObject)Instantiate(pobj)).GetComponent<SoundManager>();
             }
 
@@ -73,7 +73,7 @@ public class SoundManager : MonoBehaviour
     {
         // The first instance lives across scene loads. Any later copy destroys its own object, so
         // only one stays.
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(this);
@@ -360,7 +360,7 @@ public class SoundManager : MonoBehaviour
         }
 
         // Ends the wait in a running duck, so the music rises now.
-        endtime = 0f;
+        if (endtime > UnityEngine.Time.time) endtime = UnityEngine.Time.time;
     }
 
     public bool AuidoStateToggle()

@@ -38,7 +38,7 @@ public class TwitterManager : InstanceComponent<TwitterManager>
 	/// </summary>
 	protected override void Awake ()
 	{
-		if (_instance == null) {
+		if (_instance == null || _instance == this) {
 			_instance = this;
 			base.Awake ();
 		} else {
@@ -182,6 +182,7 @@ public class TwitterManager : InstanceComponent<TwitterManager>
 		yield return new WaitForEndOfFrame();
 		int width  = Screen.width;
 		int height = Screen.height;
+		if(_tex!=null) Destroy(_tex);
 		_tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 		_tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		_tex.Apply();
@@ -197,6 +198,7 @@ public class TwitterManager : InstanceComponent<TwitterManager>
 	{
 		int width  = tex.width;
 		int height = tex.height;
+		if(_tex!=null) Destroy(_tex);
 		_tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 
 		// Copies pixels into a new RGB24 texture; the source texture must be readable.

@@ -47,7 +47,7 @@ namespace UnityEngine
 				GameObject.scene.Remove(go);
 				foreach(Component c in go.components) c.destroyed = true;
 			}
-			else
+			else if(obj is Component)
 				((Component)obj).gameObject.components.Remove((Component)obj);
 			obj.destroyed = true;
 		}
@@ -294,15 +294,15 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		// The host's part registers what the engine's project would hold at that path; an object
-		// registered here leaves the scene, as a prefab is not in it.
+		// The host's part registers what the engine's project would hold at that path under
+		// Resources/; an object registered here leaves the scene, as a prefab is not in it.
 		public static void AddAsset ( string path, Object asset )
 		{
 			GameObject.scene.Remove(asset as GameObject);
 			assets[path] = asset;
 		}
 
-		public static Object LoadAssetAtPath ( string path, Type type )
+		public static Object Load ( string path, Type type )
 		{
 			Object asset;
 			return assets.TryGetValue(path, out asset) && type.IsInstanceOfType(asset) ? asset : null;

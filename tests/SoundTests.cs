@@ -102,6 +102,14 @@ public class SoundTests
 		Assert.Equal(1f, sound.volumeBGM);
 		Assert.Equal(0f, sound.PlayCV(null));
 		Assert.False(sound._audioCV.isPlaying);
+
+		// A new line right after StopCV ducks again and the music still comes back.
+		sound.PlayCV(1);
+		EngineHost.Step(0.5f);
+		sound.StopCV();
+		sound.PlayCV(0);
+		for(int i = 0; i < 20; i++) EngineHost.Step(0.1f);
+		Assert.Equal(1f, sound.volumeBGM);
 	}
 
 	[Fact]
@@ -114,5 +122,21 @@ public class SoundTests
 		Assert.Same(sound, SoundManager.ShareInstance);
 		Assert.False(sound.AuidoStateToggle());
 		Assert.True(sound.AuidoStateToggle());
+
+		// A script on the same object asks for the manager before the manager's own Awake.
+		GameObject placed = new GameObject("Placed");
+		Resources.AddAsset("Placed", placed);
+		placed.AddComponent<PlaysMusicOnAwake>();
+		placed.AddComponent<SoundManager>()._audioBGM = placed.AddComponent<AudioSource>();
+		placed.GetComponent<SoundManager>()._musicCollect = Host.Clips("bgm01");
+		EngineHost.Clear();
+		Object.Instantiate(placed);
+		Assert.Equal("Placed(Clone)", SoundManager.ShareInstance.gameObject.name);
+		Assert.True(SoundManager.ShareInstance.isPlayBGM);
 	}
+}
+
+class PlaysMusicOnAwake : MonoBehaviour
+{
+	void Awake () { SoundManager.ShareInstance.PlayBGM(0); }
 }

@@ -50,12 +50,16 @@ public class TablesTests
 		Assert.Equal(2, episode.episodeData.GetDatas(101).Length);
 		Assert.Equal("cg_a01", EpisodeDefined.GetData(102).episodeData.GetData(3).pathCG);
 		Assert.Equal("", EpisodeDefined.GetData(102).episodeData.GetData(3).pathCG2);
+		EpisodeData scenes = new EpisodeData();
+		scenes.Load(new TextAsset("1,101,1,chara_a,1,cv01\n2,101,2,chara_a,2,cv02,bgm01,,chara_a,face_a2,,,,,,,\n"));
+		Assert.Null(scenes.GetData(1));
+		Assert.NotNull(scenes.GetData(2));
 	}
 
 	[Fact]
 	public void EpisodesAndEventsWithoutSceneRowsAreLeftOut ()
 	{
-		EpisodeDefined.Load(new TextAsset("1,201,a,chara_a,1,episode_101\n2,202,b,chara_a,2,no_such_table\n"));
+		EpisodeDefined.Load(new TextAsset("0,200,short,chara_a,1\n1,201,a,chara_a,1,episode_101\n2,202,b,chara_a,2,no_such_table\n"));
 		Assert.Equal(new[] { 201 }, EpisodeDefined.GetDatas().Select(d => d.define));
 		EventDefined.Load(new TextAsset("1,a,event_001\n2,b,no_such_table\n"));
 		Assert.Equal(new[] { 1 }, EventDefined.GetDatas().Select(d => d.index));
@@ -132,5 +136,8 @@ public class TablesTests
 		Assert.Equal("シナリオ", CreaditData.GetData(2).text);
 		Assert.Equal("bg_room", CreaditData.GetData(2).spriteBG.name);
 		Assert.Equal(2f, CreaditData.GetData(2).audioBGM.length);
+		CreaditData.Load(new TextAsset("1,企画,bg_room\n2,シナリオ,bg_room,bgm02\n"));
+		Assert.Null(CreaditData.GetData(1).audioBGM);
+		Assert.NotNull(CreaditData.GetData(2));
 	}
 }

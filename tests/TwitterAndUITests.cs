@@ -28,6 +28,15 @@ public class TwitterAndUITests
 		Assert.False(TwitterManager.islogin);
 		Assert.False(SPTwitter.Instance.IsAuthed);
 		Assert.EndsWith("OnUserDataRequestCompleteAction result :player\nConnect \nLogOut ", label.text);
+
+		// A script on the same object asks for the manager before the manager's own Awake.
+		GameObject placed = new GameObject("Placed");
+		Resources.AddAsset("Placed", placed);
+		placed.AddComponent<AsksForTwitterOnAwake>();
+		placed.AddComponent<TwitterManager>();
+		EngineHost.Clear();
+		Object.Instantiate(placed);
+		Assert.Equal("Placed(Clone)", TwitterManager.Instance.gameObject.name);
 	}
 
 	[Fact]
@@ -104,4 +113,9 @@ public class TwitterAndUITests
 		UIConsole.Log("b");
 		Assert.Equal("a\nb", fresh.text);
 	}
+}
+
+class AsksForTwitterOnAwake : MonoBehaviour
+{
+	void Awake () { Assert.NotNull(TwitterManager.Instance); }
 }

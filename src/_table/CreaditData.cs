@@ -80,7 +80,7 @@ namespace _table
 				string[] chk_str = null;
 				while( scriptfile != null && scriptfile.ReadLine(ref chk_str) )
 				{
-					// Four columns are read, so a three-column row throws and ends the load.
+					// The fourth column, the music, may be left out.
 					if(chk_str.Length <3){
 						continue;
 					}
@@ -91,7 +91,8 @@ namespace _table
 					t.index					= int.Parse(chk_str[j++]);
 					t.text					= chk_str[j++];
 					t.imgBG					= chk_str[j++];
-					t.soundBGM				= chk_str[j++];
+					if(j < chk_str.Length)
+						t.soundBGM				= chk_str[j++];
 					
 					if(index < t.index)
 						index = t.index;

@@ -176,10 +176,9 @@ namespace _table
 				string[] chk_str = null;
 				while( scriptfile != null && scriptfile.ReadLine(ref chk_str) )
 				{
-					// Only rows under five columns are skipped; fields through effect_sec are then
-					// read by position, so a row with fewer than seventeen columns throws and ends
-					// the load.
-					if(chk_str.Length <5){
+					// Fields through effect_sec are read by position, so rows under seventeen columns
+					// are skipped.
+					if(chk_str.Length <17){
 						continue;
 					}
 					
@@ -221,9 +220,8 @@ namespace _table
 					{
 						t.pathCG = chk_str[j++];
 						// A CG name ending in "02" is split: "cg_a02" gives pathCG "cg_a01" and
-						// pathCG2 "cg_a02". Other numeric endings are kept as is; a non-numeric
-						// ending throws.
-						int cgtype = t.pathCG.Length<2?0:int.Parse(t.pathCG.Substring(t.pathCG.Length-2));
+						// pathCG2 "cg_a02". Other endings are kept as is.
+						int cgtype; int.TryParse(t.pathCG.Length<2?"":t.pathCG.Substring(t.pathCG.Length-2), out cgtype);
 						if(cgtype==2)
 						{
 							t.pathCG2 = t.pathCG;
@@ -328,7 +326,7 @@ namespace _table
 				string[] chk_str = null;
 				while( scriptfile != null && scriptfile.ReadLine(ref chk_str) )
 				{
-					if(chk_str.Length <5){
+					if(chk_str.Length <6){
 						continue;
 					}
 					
