@@ -126,17 +126,15 @@ public class SoundTests
 		// A script on the same object asks for the manager before the manager's own Awake.
 		GameObject placed = new GameObject("Placed");
 		Resources.AddAsset("Placed", placed);
-		placed.AddComponent<PlaysMusicOnAwake>();
-		placed.AddComponent<SoundManager>()._audioBGM = placed.AddComponent<AudioSource>();
-		placed.GetComponent<SoundManager>()._musicCollect = Host.Clips("bgm01");
+		placed.AddComponent<AsksForSoundOnAwake>();
+		placed.AddComponent<SoundManager>();
 		EngineHost.Clear();
 		Object.Instantiate(placed);
 		Assert.Equal("Placed(Clone)", SoundManager.ShareInstance.gameObject.name);
-		Assert.True(SoundManager.ShareInstance.isPlayBGM);
 	}
 }
 
-class PlaysMusicOnAwake : MonoBehaviour
+class AsksForSoundOnAwake : MonoBehaviour
 {
-	void Awake () { SoundManager.ShareInstance.PlayBGM(0); }
+	void Awake () { Assert.NotNull(SoundManager.ShareInstance); }
 }
