@@ -179,9 +179,9 @@ namespace _table
 					t.character_idx			= int.Parse(chk_str[j++])-1;
 					int n					= int.Parse(chk_str[j++]);
 					// Column value 0 maps to ONE, 2 to VIP, and any other number to NORMAL.
-					t.type					= n==0?global::_table.MenuDefined.PLAY_TYPE.ONE:
-											  n==2?global::_table.MenuDefined.PLAY_TYPE.VIP :
-											  	   global::_table.MenuDefined.PLAY_TYPE.NORMAL;
+					t.type					= n==0?PLAY_TYPE.ONE:
+											  n==2?PLAY_TYPE.VIP :
+											  	   PLAY_TYPE.NORMAL;
 					
 					table.Add(t.index, t);
 				}
@@ -206,10 +206,10 @@ namespace _table
 				// A row matches when its type shares a bit with the requested types.
 				PLAY_TYPE n = (t.type & type);
 				if(t.character_idx==character_idx &&
-				   (int)(n)>0)
+				   n>0)
 				{
 					// VIP rows are returned only while the player owns the vip item.
-					if(((int)(n & PLAY_TYPE.VIP)==0)
+					if(((n & PLAY_TYPE.VIP)==0)
 					   ||InstanceComponent<ItemManager>.Instance.IsItem(_enum.E_ITEM_TYPE.vip))
 						buf.Add(t);
 				}
