@@ -374,12 +374,9 @@ namespace _table
 			return find;
 		}
 
-		/// <summary>
-		/// The key looked up here is define, not index.
-		/// </summary>
-		public static Data GetData ( int index )
+		public static Data GetData ( int define )
 		{
-			return table.ContainsKey(index)?table[index]:null;
+			return table.ContainsKey(define)?table[define]:null;
 		}
 		
 		public static Data[] GetDatas ()
